@@ -10,13 +10,10 @@ namespace System.DirectoryServices
 {
 	public class DirectoryEntry
 	{
-		private readonly string Folder;
-
 		public DirectoryEntry(string path)
 		{
-			Folder = Path.Combine(Environment.GetEnvironmentVariable("IIS_METABASE") ?? "metabase",
-				path.Substring("IIS://".Length));
-			Properties = new PropertyCollection(Folder);
+			Properties = new PropertyCollection(Path.Combine(Environment.GetEnvironmentVariable("IIS_METABASE") ?? "metabase",
+				path.Substring("IIS://".Length)));
 		}
 
 		public PropertyCollection Properties { get; }
@@ -24,23 +21,14 @@ namespace System.DirectoryServices
 		// Writes back the properties that were read; nothing is written without this call.
 		public void CommitChanges()
 		{
-			Directory.CreateDirectory(Folder);
-			foreach (KeyValuePair<string, PropertyValueCollection> property in Properties.Read)
-			{
-				List<string> lines = new List<string>();
-				foreach (IISMimeType value in property.Value)
-				{
-					lines.Add(value.Extension + "," + value.MimeType);
-				}
-				File.WriteAllLines(Path.Combine(Folder, property.Key), lines);
-			}
+			Properties.Write();
 		}
 	}
 
 	public class PropertyCollection
 	{
 		private readonly string Folder;
-		internal readonly Dictionary<string, PropertyValueCollection> Read = new Dictionary<string, PropertyValueCollection>();
+		private readonly Dictionary<string, PropertyValueCollection> Read = new Dictionary<string, PropertyValueCollection>();
 
 		internal PropertyCollection(string folder)
 		{
@@ -67,6 +55,20 @@ namespace System.DirectoryServices
 					Read[propertyName] = values;
 				}
 				return values;
+			}
+		}
+
+		internal void Write()
+		{
+			Directory.CreateDirectory(Folder);
+			foreach (KeyValuePair<string, PropertyValueCollection> property in Read)
+			{
+				List<string> lines = new List<string>();
+				foreach (IISMimeType value in property.Value)
+				{
+					lines.Add(value.Extension + "," + value.MimeType);
+				}
+				File.WriteAllLines(Path.Combine(Folder, property.Key), lines);
 			}
 		}
 	}
