@@ -30,7 +30,7 @@ namespace ConfigWebMime
 			try
 			{
 				//Get the directory entry object.
-				DirectoryEntry MyDE = new DirectoryEntry(MetabasePath);
+				using DirectoryEntry MyDE = new DirectoryEntry(MetabasePath);
 
 				//Get the MimeMap Property.
 				PropertyValueCollection pvc = MyDE.Properties["MimeMap"];
@@ -100,7 +100,7 @@ namespace ConfigWebMime
 			try
 			{
 				//Get the directory entry object.
-				DirectoryEntry MyDE = new DirectoryEntry(MetabasePath);
+				using DirectoryEntry MyDE = new DirectoryEntry(MetabasePath);
 
 				//Get the MimeMap Property.
 				PropertyValueCollection pvc = MyDE.Properties["MimeMap"];

@@ -8,7 +8,7 @@ using IISOle;
 
 namespace System.DirectoryServices
 {
-	public class DirectoryEntry
+	public class DirectoryEntry : IDisposable
 	{
 		public DirectoryEntry(string path)
 		{
@@ -22,6 +22,11 @@ namespace System.DirectoryServices
 		public void CommitChanges()
 		{
 			Properties.Write();
+		}
+
+		// Holds no handle: each property file is read and written whole.
+		public void Dispose()
+		{
 		}
 	}
 
