@@ -56,8 +56,7 @@ namespace ConfigWebMime
 				//Found mimetype already in mimemap, remove it first.
 				if (oValuetoremove != null)
 				{
-					Console.WriteLine(" Found an entry for {0}; remo"
-							+ "ving it before adding the new one.",
+					Console.WriteLine(" Found an entry for {0}; removing it before adding the new one.",
 							NewExtension);
 					// The old entry is removed before the append so that the list keeps one
 					// mapping for this extension.
